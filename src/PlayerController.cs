@@ -125,6 +125,7 @@ public class PlayerController : MonoBehaviour
         finish = false;
         pushBtn.SetActive(true);
         currPushes = count;
+        rew = true;
         UpdateCountPushes();
     }
 

@@ -116,6 +116,8 @@ public class Tests
         Assert.True(Text("endText") == "You Lose!" && Shown("rewardedBtn"));
         Do("click rewardedBtn");
         Assert.True(p.currPushes == 5 && Shown("pushBtn") && !Shown("endLayer"));
+        Do(spend.Concat(spend).Append("wait 3").ToArray());
+        Assert.True(Shown("endLayer") && !Shown("rewardedBtn"));
     }
 
     [Fact]
