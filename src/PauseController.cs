@@ -138,7 +138,7 @@ public class PauseController : MonoBehaviour
             case ShowResult.Finished:
                 Debug.Log("The ad was successfully shown.");
 
-                ptroller.RewardAdedPucnh(5);
+                ptroller.RewardAdPushes(5);
 
                 break;
             case ShowResult.Skipped:

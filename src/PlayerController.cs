@@ -117,7 +117,7 @@ public class PlayerController : MonoBehaviour
     /// <summary>
     /// Clears finish so End can fire again. count replaces the push total rather than adding to it.
     /// </summary>
-    public void RewardAdedPucnh(int count)
+    public void RewardAdPushes(int count)
     {
         endLayer.SetActive(false);
         rewardedBtn.SetActive(false);
