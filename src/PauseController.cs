@@ -61,7 +61,7 @@ public class PauseController : MonoBehaviour
     public void YesBtn()
     {
         asrc.Play();
-        // Restored before LLoad because WaitForSeconds uses scaled time and would never finish at
+        // Restored before Load because WaitForSeconds uses scaled time and would never finish at
         // 0. The timeScale also carries into the loaded scene.
         Time.timeScale = 1;
         if (onMenuLayer)
@@ -69,12 +69,12 @@ public class PauseController : MonoBehaviour
             // Tells the menu to offer a gift on its next load.
             PlayerPrefs.SetInt("Gift", 1);
             anim.SetTrigger("Load");
-            StartCoroutine(LLoad(false));
+            StartCoroutine(Load(false));
         }
         else
         {
             anim.SetTrigger("Load");
-            StartCoroutine(LLoad(true));
+            StartCoroutine(Load(true));
         }
     }
 
@@ -95,7 +95,7 @@ public class PauseController : MonoBehaviour
         gameLayer.SetActive(true);
     }
 
-    IEnumerator LLoad(bool restart)
+    IEnumerator Load(bool restart)
     {
         yield return new WaitForSeconds(0.5f);
         if (restart)
@@ -109,14 +109,14 @@ public class PauseController : MonoBehaviour
         asrc.Play();
         PlayerPrefs.SetInt("Gift", 1);
         anim.SetTrigger("Load");
-        StartCoroutine(LLoad(false));
+        StartCoroutine(Load(false));
     }
 
     public void OnRestart()
     {
         asrc.Play();
         anim.SetTrigger("Load");
-        StartCoroutine(LLoad(true));
+        StartCoroutine(Load(true));
     }
 
     public void ShowRewardedAd()

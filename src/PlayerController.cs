@@ -66,7 +66,7 @@ public class PlayerController : MonoBehaviour
 
     public void End(bool win)
     {
-        // finish makes End run once, so a LooseDelay that fires after a win is ignored.
+        // finish makes End run once, so a LoseDelay that fires after a win is ignored.
         if (!finish)
         {
             endLayer.SetActive(true);
@@ -149,7 +149,7 @@ public class PlayerController : MonoBehaviour
                 if (currPushes == 0)
                 {
                     pushBtn.SetActive(false);
-                    StartCoroutine(LooseDelay());
+                    StartCoroutine(LoseDelay());
                 }
             }
         }
@@ -174,7 +174,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    IEnumerator LooseDelay()
+    IEnumerator LoseDelay()
     {
         yield return new WaitForSeconds(3);
         End(false);
