@@ -67,7 +67,7 @@ public class MenuController : MonoBehaviour
     {
         asrc = GetComponent<AudioSource>();
         anim = GetComponent<Animator>();
-        ChekCharacterButtons();
+        CheckCharacterButtons();
         StartCoroutine(ShowLogo());
         CoinLikeUpdate();
         UpdateLockedChar();
@@ -199,7 +199,7 @@ public class MenuController : MonoBehaviour
 
     /// <summary>
     /// Runs while the door is closed. The outgoing character is replaced by its ragdoll, or by a
-    /// gift one time in 15. The id then moves one step, and ChekCharacterButtons keeps it inside
+    /// gift one time in 15. The id then moves one step, and CheckCharacterButtons keeps it inside
     /// the array.
     /// </summary>
     public void ChangeCharacter()
@@ -253,7 +253,7 @@ public class MenuController : MonoBehaviour
                 changeLevelBtn.interactable = false;
             }
 
-            ChekCharacterButtons();
+            CheckCharacterButtons();
         }
         else
         {
@@ -301,7 +301,7 @@ public class MenuController : MonoBehaviour
                 changeLevelBtn.interactable = false;
             }
 
-            ChekCharacterButtons();
+            CheckCharacterButtons();
         }
         // Reopening the door starts the next pick cycle.
         door.GetComponent<Animator>().SetBool("close", false);
@@ -310,7 +310,7 @@ public class MenuController : MonoBehaviour
     /// <summary>
     /// With 4 characters, id 3 disables next and id 0 disables back.
     /// </summary>
-    void ChekCharacterButtons()
+    void CheckCharacterButtons()
     {
         if(changeCharacterId + 1 == characters.Length)
             nextCharBtn.interactable = false;
